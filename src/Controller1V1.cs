@@ -561,6 +561,16 @@ public class Controller1V1 : MonoBehaviour
 
     void SetBonusState(string bonusName, bool enable)
     {
+        if (bonusName == "aimBonus")
+        {
+            bonusAimActive = enable;
+            bonusAimThrows = 0;
+        }
+        else if (bonusName == "targetBonus")
+        {
+            bonusTargetActive = enable;
+            bonusTargetThrows = 0;
+        }
         if (enable)
         {
             SoundController.data.PlayBonusOpen();

@@ -735,7 +735,16 @@ public class ControllerArcade : MonoBehaviour
 
 	void SetBonusState(string bonusName, bool enable)
 	{
-
+		if (bonusName == "aimBonus")
+		{
+			bonusAimActive = enable;
+			bonusAimThrows = 0;
+		}
+		else if (bonusName == "targetBonus")
+		{
+			bonusTargetActive = enable;
+			bonusTargetThrows = 0;
+		}
 		if (enable)
 		{
 			SoundController.data.PlayBonusOpen();

@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Crosstales.RTVoice.Demo;
 using Crosstales.RTVoice;
 
 /// <summary>
@@ -114,7 +113,6 @@ public class ControllerDistance : MonoBehaviour
     void Start()
     {
         ResetData();
-        lastRecord = 0f;
     }
 
     public void StartPlay()
@@ -486,7 +484,20 @@ public class ControllerDistance : MonoBehaviour
     }
     void SetBonusState(string bonusName, bool enable)
     {
-
+        if (bonusName == "aimBonus")
+        {
+            bonusAimActive = enable;
+            bonusAimThrows = 0;
+        }
+        else if (bonusName == "targetBonus")
+        {
+            bonusTargetActive = enable;
+            bonusTargetThrows = 0;
+        }
+        if (enable)
+        {
+            SoundController.data.PlayBonusOpen();
+        }
     }
     /// <summary>
     /// Target speed is 0.05 at up to 30 m and 0.1 beyond that. The first call only sets a default

@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using Crosstales.RTVoice.Demo;
 using Crosstales.RTVoice;
 
 /// <summary>
@@ -101,7 +100,7 @@ public class ControllerTimeAttack : MonoBehaviour
     void Update()
     {
 
-        if (GameController.data.gameState == GameController.GameState.Playing)
+        if (GameController.data.gameState == GameController.State.InGame)
         {
 
             // The drain is gameSpeed/100 of a full bar per second. With gameSpeed 5 the bar
@@ -460,7 +459,20 @@ public class ControllerTimeAttack : MonoBehaviour
 
     void SetBonusState(string bonusName, bool enable)
     {
-
+        if (bonusName == "aimBonus")
+        {
+            bonusAimActive = enable;
+            bonusAimThrows = 0;
+        }
+        else if (bonusName == "targetBonus")
+        {
+            bonusTargetActive = enable;
+            bonusTargetThrows = 0;
+        }
+        if (enable)
+        {
+            SoundController.data.PlayBonusOpen();
+        }
     }
 
     void HitSectorSprite(Image sprite)
@@ -478,14 +490,14 @@ public class ControllerTimeAttack : MonoBehaviour
         scoreTxt.text = score.ToString();
 
         // Each improving score is saved right away through both PlayerPrefs and IO.data.
-        if (score > IO.data.bs_arcade)
+        if (score > IO.data.bs_time)
         {
 
             bestScoreTxt.text = score.ToString();
             My_Final_Best_Score.text = score.ToString();
 
             PlayerPrefs.SetInt("BestScore", score);
-            IO.data.bs_arcade = score;
+            IO.data.bs_time = score;
             IO.data.Save();
 
             if (lastRecord > 0 && !hitRecord)
@@ -533,7 +545,7 @@ public class ControllerTimeAttack : MonoBehaviour
 
         // lastRecord stays fixed during the run, so the record sound plays only when a prior best
         // above 0 existed.
-        lastRecord = IO.data.bs_arcade;
+        lastRecord = IO.data.bs_time;
         bestScoreTxt.text = lastRecord.ToString();
         My_Final_Best_Score.text = lastRecord.ToString();
     }

@@ -40,9 +40,8 @@ public class MenuController : MonoBehaviour {
 		rew += reward.reward;
 		PlayerPrefs.SetInt ("MY_REWARD_KEY", rew);
 		PlayerPrefs.Save ();
-		// GetInt's default is used only when TotalCoins is unset; an existing total is written
-		// back unchanged.
-		PlayerPrefs.SetInt("TotalCoins", PlayerPrefs.GetInt("TotalCoins",rew));
+		// The claimed reward is added to the player's coins.
+		PlayerPrefs.SetInt("TotalCoins", PlayerPrefs.GetInt("TotalCoins") + reward.reward);
 	}
 
     void Start()
