@@ -78,7 +78,7 @@ public static class Scenes
     {
         named = new Dictionary<string, GameObject>();
         sceneParents = new Dictionary<string, string>(panels);
-        for (int i = 1; i < parents.Length; i += 2)
+        for (int i = 1; i < parents.Length; i++)
             sceneParents[parents[i]] = parents[0];
         mainPanel = main;
         RectTransform canvas = (RectTransform)Get("Canvas", null).transform;
