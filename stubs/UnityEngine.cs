@@ -578,7 +578,7 @@ namespace UnityEngine
             }
             if (nextScene >= 0)
             {
-                foreach (GameObject root in objects.Where(o => o.transform.parent is null && !o.keep).ToList())
+                foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects())
                     DestroyNow(root);
                 Load(nextScene);
             }
