@@ -106,10 +106,10 @@ public class Arrow_Purchase : MonoBehaviour
 	{
 		if (PlayerPrefs.GetInt("TotalCoins") >= 14000)
 		{
-			Select.SetActive(true);
+			BowSelect.SetActive(true);
 			PlayerPrefs.SetInt("TotalCoins",PlayerPrefs.GetInt("TotalCoins")- 14000);
 		} else {			
-			Invoke("Insufficent",0.0f);		
+			Invoke("InsufficentBow",0.0f);		
 		}
 	}
 

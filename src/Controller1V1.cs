@@ -421,9 +421,9 @@ public class Controller1V1 : MonoBehaviour
 
     void ArrowCompleted()
     {
-		// Hands the turn to the other player. A new arrow spawns while either player still has
-		// arrows left.
-		if (playerturn1) 
+		// Hands the turn to the other player while that player has arrows left; else the shooter
+		// keeps it. A new arrow spawns while either player still has arrows left.
+		if (playerturn1 && currentArrows2Count > 0) 
 		{
 			playerturn1 = false;
 			playerturn2 = true;
@@ -434,7 +434,7 @@ public class Controller1V1 : MonoBehaviour
 			shooter.SpawnArrow(spawnCollider.transform.position,1);
 			}
 		}
-		else if(playerturn2)
+		else if(playerturn2 && currentArrowsCount > 0)
 		{	playerturn2 = false;
 			playerturn1 = true;
 			print("player 1 turn");
@@ -444,6 +444,10 @@ public class Controller1V1 : MonoBehaviour
 			{
 				shooter.SpawnArrow(spawnCollider.transform.position,1);
 			}
+		}
+		else if(currentArrowsCount>0 || currentArrows2Count>0)
+		{
+			shooter.SpawnArrow(spawnCollider.transform.position,1);
 		}
 		UpdateAim();
 		FinalScoreValue.text = score.ToString();

@@ -334,8 +334,8 @@ public class ControllerDistance : MonoBehaviour
             WindImgs[8].SetActive(true);
         }
 
-        // Each band switches off the images of the bands just below it and switches on its own.
-        // Skipping a band in one jump can leave an older image active.
+        // Each band switches off the images of the bands just below it, as far as one hit can jump,
+        // and switches on its own.
         if (distance >= 10 && distance <15) {
             WindImgs[8].SetActive(false);
             WindImgs[0].SetActive(true);
@@ -352,6 +352,7 @@ public class ControllerDistance : MonoBehaviour
             WindImgs[2].SetActive(false);
             WindImgs[3].SetActive(true);
         } else if (distance >= 22 && distance < 25) {
+            WindImgs[2].SetActive(false);
             WindImgs[3].SetActive(false);
             WindImgs[4].SetActive(true);
         } else if (distance >= 25 && distance < 30) {

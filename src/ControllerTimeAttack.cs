@@ -193,6 +193,11 @@ public class ControllerTimeAttack : MonoBehaviour
 
     void Hit(int targetScore, float distance)
     {
+        // The bar ran out while this arrow flew: Update has already completed the game.
+        if (GameController.data.gameState == GameController.State.Complete)
+        {
+            return;
+        }
         // No refill once the last arrow is set. Refill is gameSpeed*score/200: with gameSpeed 5, a
         // 10 adds 0.25 of the bar.
         if (!lastArrow)
@@ -295,6 +300,11 @@ public class ControllerTimeAttack : MonoBehaviour
     /// </summary>
     void Fail()
     {
+        // The bar ran out while this arrow flew: Update has already completed the game.
+        if (GameController.data.gameState == GameController.State.Complete)
+        {
+            return;
+        }
         var arrowPos = shooter.currentArrow.transform.GetChild(0).transform.GetChild(0);
 
         comboHits = comboYellowHits = comboHits_bonusTarget = comboHits_bonusAim = comboScore = 0;

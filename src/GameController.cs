@@ -48,8 +48,7 @@ public class GameController : MonoBehaviour {
     void Update()
     {
         if (Input.GetKeyDown("escape")) TogglePause();
-        // GetKey, not GetKeyDown: holding R reloads the scene on every frame it is held.
-        if (Input.GetKey(KeyCode.R))
+        if (Input.GetKeyDown(KeyCode.R))
         {
             SceneManager.LoadScene(SceneManager.GetActiveScene().name);
         }

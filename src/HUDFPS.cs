@@ -19,6 +19,8 @@ public class HUDFPS : MonoBehaviour
     }
     void Update()
     {
+        // While time stands still (paused) no frame is counted: a zero delta would make the sum NaN.
+        if (Time.deltaTime == 0) return;
         timeleft -= Time.deltaTime;
         // Sums per-frame rates rather than counting frames over time, e.g. 30 frames at 1/60 s
         // give 60.0.

@@ -375,7 +375,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; internal set; }
         public static bool GetKeyDown(string name) { return key == name; }
         public static bool GetKeyDown(KeyCode key) { return GetKeyDown(key.ToString().ToLowerInvariant()); }
-        public static bool GetKey(KeyCode key) { return GetKeyDown(key); }
         public static bool GetMouseButtonDown(int button) { return mouseDown; }
         public static bool GetMouseButton(int button) { return mouseHeld; }
         public static bool GetMouseButtonUp(int button) { return mouseUp; }

@@ -146,6 +146,13 @@ public class MenuTests : Play
         Assert.True(Shown("Shop_Penal"));
         Assert.False(Shown("mainmanu"));
 
+        PlayerPrefs.SetInt("TotalCoins", 14000);
+        Run("click Arrow_Purchase.BowBuy14000", "click Arrow_Purchase.BowBuy14000", "wait 0.1");
+        Assert.Equal(0, PlayerPrefs.GetInt("TotalCoins"));
+        Assert.True(Shown("BowSelect") && Shown("BowInsufficent_Balance"));
+        Assert.False(Shown("Select") || Shown("insuficient_Balance"));
+        Run("wait 2");
+
         PlayerPrefs.SetInt("TotalCoins", 5000);
         Run("click Arrow_Purchase.ArrowBuy5000");
         Assert.Equal(0, PlayerPrefs.GetInt("TotalCoins"));

@@ -121,6 +121,22 @@ public class ModeTests : Play
     }
 
     [Fact]
+    public void APlayerOutOfArrowsIsSkippedUntilBothAreOut()
+    {
+        Play1V1();
+        Shoot(Ten, Eight, Six, Four, Two);
+        Assert.Equal("10", Text("arrowsCountTxt"));
+        Assert.Equal("6", Text("arrows2CountTxt"));
+        for (int i = 0; i < 16; i++)
+            Shoot(Miss);
+        Assert.Equal("0", Text("arrowsCountTxt"));
+        Assert.Equal("0", Text("arrows2CountTxt"));
+        Run("wait 1");
+        Assert.True(Shown("Panel_Game_Complete"));
+        Assert.Equal("18", Text("Complte_Score_P1"));
+    }
+
+    [Fact]
     public void D1_HitsTakeTheShooterBackAndMissesCostLives()
     {
         Restart(GameData(distance: 11f));
@@ -176,5 +192,16 @@ public class ModeTests : Play
         Run("wait 20");
         Assert.Equal(0f, bar.fillAmount);
         Assert.True(Shown("PanelComplete"));
+    }
+
+    [Fact]
+    public void AnArrowLandingAfterTheBarEmptiedChangesNothing()
+    {
+        PlayTime();
+        Run("wait 13.25", Ten, "wait 5");
+        Assert.Single(hits);
+        Assert.Equal("0", Text("scoreTxt"));
+        Assert.True(Shown("PanelComplete"));
+        Assert.Equal(1, Count("Sound: gameOver"));
     }
 }
