@@ -116,7 +116,7 @@ public class Controller1V1 : MonoBehaviour
 
     void Start()
     {
-		Player_Turn_Text.text = (PlayerPrefs.GetString("PlayerName")).ToString() +"'s Turn";
+		Player_Turn_Text.text = PlayerPrefs.GetString("PlayerName") +"'s Turn";
 		playerturn1 = true;
         // Each player starts with eight arrows.
         startArrowsCount = 8;
@@ -438,7 +438,7 @@ public class Controller1V1 : MonoBehaviour
 		{	playerturn2 = false;
 			playerturn1 = true;
 			print("player 1 turn");
-            Player_Turn_Text.text = (PlayerPrefs.GetString("PlayerName")).ToString() +"'s Turn";
+            Player_Turn_Text.text = PlayerPrefs.GetString("PlayerName") +"'s Turn";
 			
 			if(currentArrows2Count>0 || currentArrowsCount>0)
 			{
@@ -487,12 +487,12 @@ public class Controller1V1 : MonoBehaviour
         Panel_Game_Complete.SetActive(true);
         Complte_Score_P1.text = score.ToString();
         Complte_Score_P2.text = scoreP2.ToString();
-        player1_name_score.text = (PlayerPrefs.GetString("PlayerName")).ToString() +" Score :";
+        player1_name_score.text = PlayerPrefs.GetString("PlayerName") +" Score :";
         player2_name_score.text = "Player2 Score :";
         if (score > scoreP2)
         {
-            Winner_Name_text.text = "Winner is " + (PlayerPrefs.GetString("PlayerName")).ToString();
-            Good_Job_Text.text = "Good Job " + (PlayerPrefs.GetString("PlayerName")).ToString();
+            Winner_Name_text.text = "Winner is " + PlayerPrefs.GetString("PlayerName");
+            Good_Job_Text.text = "Good Job " + PlayerPrefs.GetString("PlayerName");
             SoundController.data.PlayWonApplauseSound();
         }else if (scoreP2 > score)
         {

@@ -702,7 +702,7 @@ public class ControllerArcade : MonoBehaviour
 		// Restoring the parent keeps the hit point attached to the arrow after it has been
 		// measured.
 		target.transform.parent = hitPoint.transform;
-		hitPointUI.GetComponent<Transformer>().ScalePunch(new Vector3(2f,2f), 0.5f, 1, 00f);
+		hitPointUI.GetComponent<Transformer>().ScalePunch(new Vector3(2f,2f), 0.5f, 1, 0f);
 
 	}
 

@@ -257,7 +257,6 @@ public class ControllerDistance : MonoBehaviour
     /// </summary>
     void Fail()
     {
-        var arrowPos = shooter.currentArrow.transform.GetChild(0).transform.GetChild(0);
         comboHits = comboYellowHits = comboHits_bonusTarget = comboHits_bonusAim = 0;
 
         Speaker.Speak("You Missed The Shot", null, Speaker.VoiceForName(VoiceName), true, 1, 1, string.Empty, 1);
@@ -282,7 +281,7 @@ public class ControllerDistance : MonoBehaviour
 
         lifes--;
 
-        ArrowCompleted(-0f);
+        ArrowCompleted(0f);
 
     }
 
@@ -300,9 +299,6 @@ public class ControllerDistance : MonoBehaviour
 
         distance += deltaDistance;
         distanceTxt.text = distance.ToString("0.0") + " M";
-        // pos and position are computed but never used below.
-        float pos = distance * unitsPerMeter;
-        Vector3 position = new Vector3(pos, 6, 0);
 
         if (lifes > 0)
         {
@@ -403,8 +399,7 @@ public class ControllerDistance : MonoBehaviour
         UpdateAim();
         distanceTxt.text = distance.ToString("0.0") + " M";
 
-        Transform pop_hearts_transform = pop_delta_hearts.transform;
-        pop_t_targetScore.transform.localScale = pop_t_big_target.transform.localScale = pop_t_aim.transform.localScale = pop_hearts_transform.localScale = Vector3.zero;
+        pop_t_targetScore.transform.localScale = pop_t_big_target.transform.localScale = pop_t_aim.transform.localScale = pop_delta_hearts.transform.localScale = Vector3.zero;
 
         lastRecord = IO.data.bs_distance;
         // The stored best is always rewritten from IO.data, including 0 when no record exists yet.

@@ -305,8 +305,6 @@ public class ControllerTimeAttack : MonoBehaviour
         {
             return;
         }
-        var arrowPos = shooter.currentArrow.transform.GetChild(0).transform.GetChild(0);
-
         comboHits = comboYellowHits = comboHits_bonusTarget = comboHits_bonusAim = comboScore = 0;
         Speaker.Speak("You Missed The Shot", null, Speaker.VoiceForName(VoiceName), true, 1, 1, string.Empty, 1);
 

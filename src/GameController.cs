@@ -43,7 +43,7 @@ public class GameController : MonoBehaviour {
         // Reads IO.data in Start, so the IO object must have run Awake (and Load) before this
         // scene starts.
         sensivitySlider.value = IO.data.sensivity;
-        Player_Name.text = PlayerPrefs.GetString("PlayerName").ToString();
+        Player_Name.text = PlayerPrefs.GetString("PlayerName");
     }
     void Update()
     {
@@ -65,7 +65,7 @@ public class GameController : MonoBehaviour {
         PanelComplete.SetActive(true);
         isPlaying = false;
         gameState = State.Complete;
-        Good_Job_Text.text = "Good Job " + PlayerPrefs.GetString("PlayerName").ToString();
+        Good_Job_Text.text = "Good Job " + PlayerPrefs.GetString("PlayerName");
         SoundController.data.PlayGameOver();
         IO.data.Save();
         // The same initialize-then-interstitial pair runs on complete, fail, restart and every
@@ -81,7 +81,7 @@ public class GameController : MonoBehaviour {
         if (counter_c == 0)
         {
             Panel_Success.SetActive(true);
-            Good_Job_Text.text = "Good Job " + PlayerPrefs.GetString("PlayerName").ToString();
+            Good_Job_Text.text = "Good Job " + PlayerPrefs.GetString("PlayerName");
             isPlaying = false;
             gameState = State.Complete;
             SoundController.data.PlayWonApplauseSound();

@@ -21,7 +21,7 @@ public class Main_Menu : MonoBehaviour
     {
         // Flag keeps the dropdown index; missing key gives 0, the first option.
         dropdown.value = PlayerPrefs.GetInt("Flag");
-        Name.text = PlayerPrefs.GetString("PlayerName").ToString();
+        Name.text = PlayerPrefs.GetString("PlayerName");
     }
 
     void Update()
@@ -39,7 +39,7 @@ public class Main_Menu : MonoBehaviour
 
         PlayerPrefs.SetInt("Flag" ,dropdown.value);
         // The name saved here is shown by GameController in the in-game name and "Good Job" text.
-        PlayerPrefs.SetString("PlayerName", Name.GetComponent<InputField>().text.ToString());
+        PlayerPrefs.SetString("PlayerName", Name.text);
 
     }
 

@@ -9,8 +9,7 @@ public class Rotation : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Spins 2 degrees about Y every frame, so speed follows frame rate; the x term is always
-		// 0.
-		transform.Rotate (new Vector3 (Time.deltaTime*0, 2f, 0));
+		// Spins 2 degrees about Y every frame, so speed follows frame rate.
+		transform.Rotate (new Vector3 (0, 2f, 0));
 	}
 }
