@@ -208,7 +208,7 @@ public class Controller1V1 : MonoBehaviour
     /// </summary>
     void Hit(int targetScore, float distance)
     {
-        int interstitialBonus = 0;
+        int arrowRefund = 0;
         comboHits++;
 
         // The hit point is the arrow's grandchild, so the arrow prefab has to keep that hierarchy.
@@ -327,7 +327,7 @@ public class Controller1V1 : MonoBehaviour
         if (sectors_done == 5)
         {
             SetBonusState("sectorBonus", true);
-            interstitialBonus = 5;
+            arrowRefund = 5;
         }
         //--- increase score ---
         if(playerturn1){
@@ -354,12 +354,12 @@ public class Controller1V1 : MonoBehaviour
             pop_t_comboScore.transform.localScale = Vector3.zero;
             pop_t_comboScore.GetComponent<Transformer>().ScalePunch(Vector3.one, 0.5f, 1, 1);
         }
-		if (interstitialBonus > 0)
+		if (arrowRefund > 0)
 		{
 			// Bonus arrows go to the current player before the shot arrow is subtracted, because
 			// the turn only changes in ArrowCompleted.
-			UpdateArrowsCount(interstitialBonus);
-			pop_t_arrow.text = "+" + interstitialBonus;
+			UpdateArrowsCount(arrowRefund);
+			pop_t_arrow.text = "+" + arrowRefund;
 			pop_t_arrow.GetComponent<RectTransform>().anchoredPosition = GameController.data.WorldToCanvasPosition(hitPos - new Vector3(-0.5f, 0));
 			pop_t_arrow.GetComponent<Transformer>().MoveTo(GameController.data.WorldToCanvasPosition(arrowsCountTxt.transform.position), 1.5f, 0.5f);
 			pop_t_arrow.GetComponent<Transformer>().ScalePunch(Vector3.one, 0.5f, 1, 1.5f);
@@ -367,7 +367,7 @@ public class Controller1V1 : MonoBehaviour
         // Subtracting here, before ArrowCompleted switches the turn, charges the arrow to the
         // player who shot it.
         UpdateArrowsCount(-1);
-        UpdateHItPointUI();
+        UpdateHitPointUI();
         ArrowCompleted();
 		// Play is blocked for one second so no one can shoot during the turn change. waittoplay
 		// turns it back on.
@@ -510,7 +510,7 @@ public class Controller1V1 : MonoBehaviour
         }        
     }
 
-    void UpdateHItPointUI()
+    void UpdateHitPointUI()
     {
         hitPointUI.SetActive(true);
         // The path depends on this hierarchy: arrow, then child, then grandchild, then tip.

@@ -48,8 +48,8 @@ public class ControllerArcade : MonoBehaviour
 	public Text Arcade_Starting_Text;
 
 	public GameObject Play_Button;
-	int level_suc_int;
-	public static int N;
+	int levelSuccessCount;
+	public static int OpenLevelPanel;
 
 	public GameObject Envirnment1;
 	public GameObject Envirnment2;
@@ -59,7 +59,7 @@ public class ControllerArcade : MonoBehaviour
 	public GameObject Target2;
 	public GameObject Target3;
 
-	private int a;
+	private int level;
 	public string VoiceName;
 
 	public GameObject Animatedtarget;
@@ -89,8 +89,8 @@ public class ControllerArcade : MonoBehaviour
 		// The level number comes from PlayerPrefs "Levels". Each level from 1 to 23 sets the arrow
 		// count, the required score, the spawn x of 34 and which environment and target are shown.
 		// Any other value keeps the Inspector values and shows no environment.
-		a = PlayerPrefs.GetInt("Levels");
-		if (a == 1)
+		level = PlayerPrefs.GetInt("Levels");
+		if (level == 1)
 		{
 			startArrowsCount = 3;
 			Required_Score = 15;
@@ -98,7 +98,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment1.SetActive(true);
 			Target1.SetActive(true);
 		}
-		if (a == 2)
+		if (level == 2)
 		{
 			startArrowsCount = 3;
 			Required_Score = 20;
@@ -106,7 +106,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment1.SetActive(true);
 			Target1.SetActive(true);
 		}
-		if (a == 3)
+		if (level == 3)
 		{
 			startArrowsCount = 4;
 			Required_Score = 30;
@@ -114,7 +114,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment2.SetActive(true);
 			Target1.SetActive(true);
 		}
-		if (a == 4)
+		if (level == 4)
 		{
 			startArrowsCount = 5;
 			Required_Score = 40;
@@ -122,7 +122,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment2.SetActive(true);
 			Target2.SetActive(true);
 		}
-		if (a == 5)
+		if (level == 5)
 		{
 			startArrowsCount = 5;
 			Required_Score = 45;
@@ -130,7 +130,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment2.SetActive(true);
 			Target2.SetActive(true);
 		}
-		if (a == 6)
+		if (level == 6)
 		{
 			startArrowsCount = 6;
 			Required_Score = 50;
@@ -138,7 +138,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment3.SetActive(true);
 			Target3.SetActive(true);
 		}
-		if (a == 7)
+		if (level == 7)
 		{
 			startArrowsCount = 7;
 			Required_Score = 60;
@@ -146,7 +146,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment2.SetActive(true);
 			Target2.SetActive(true);
 		}
-		if (a == 8)
+		if (level == 8)
 		{
 			startArrowsCount = 8;
 			Required_Score = 65;
@@ -154,7 +154,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment2.SetActive(true);
 			Target2.SetActive(true);
 		}
-		if (a == 9)
+		if (level == 9)
 		{
 			startArrowsCount = 9;
 			Required_Score = 70;
@@ -162,7 +162,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment1.SetActive(true);
 			Target1.SetActive(true);
 		}
-		if (a == 10)
+		if (level == 10)
 		{
 			startArrowsCount = 10;
 			Required_Score = 80;
@@ -170,7 +170,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment3.SetActive(true);
 			Target3.SetActive(true);
 		}
-		if (a == 11)
+		if (level == 11)
 		{
 			startArrowsCount = 6;
 			Required_Score = 50;
@@ -178,7 +178,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment2.SetActive(true);
 			Target2.SetActive(true);
 		}
-		if (a == 12)
+		if (level == 12)
 		{
 			startArrowsCount = 7;
 			Required_Score = 60;
@@ -186,7 +186,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment2.SetActive(true);
 			Target2.SetActive(true);
 		}
-		if (a == 13)
+		if (level == 13)
 		{
 			startArrowsCount = 8;
 			Required_Score = 65;
@@ -194,7 +194,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment1.SetActive(true);
 			Target1.SetActive(true);
 		}
-		if (a == 14)
+		if (level == 14)
 		{
 			startArrowsCount = 9;
 			Required_Score = 70;
@@ -202,7 +202,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment3.SetActive(true);
 			Target3.SetActive(true);
 		}
-		if (a == 15)
+		if (level == 15)
 		{
 			startArrowsCount = 10;
 			Required_Score = 80;
@@ -210,7 +210,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment2.SetActive(true);
 			Target2.SetActive(true);
 		}
-		if (a == 16)
+		if (level == 16)
 		{
 			startArrowsCount = 6;
 			Required_Score = 55;
@@ -218,7 +218,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment1.SetActive(true);
 			Target1.SetActive(true);
 		}
-		if (a == 17)
+		if (level == 17)
 		{
 			startArrowsCount = 7;
 			Required_Score = 62;
@@ -226,7 +226,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment3.SetActive(true);
 			Target3.SetActive(true);
 		}
-		if (a == 18)
+		if (level == 18)
 		{
 			startArrowsCount = 8;
 			Required_Score = 70;
@@ -234,7 +234,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment2.SetActive(true);
 			Target2.SetActive(true);
 		}
-		if (a == 19)
+		if (level == 19)
 		{
 			startArrowsCount = 9;
 			Required_Score = 80;
@@ -242,7 +242,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment1.SetActive(true);
 			Target3.SetActive(true);
 		}
-		if (a == 20)
+		if (level == 20)
 		{
 			startArrowsCount = 10;
 			Required_Score = 90;
@@ -250,7 +250,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment3.SetActive(true);
 			Target1.SetActive(true);
 		}
-		if (a == 21)
+		if (level == 21)
 		{
 			startArrowsCount = 8;
 			Required_Score = 70;
@@ -258,7 +258,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment2.SetActive(true);
 			Target2.SetActive(true);
 		}
-		if (a == 22)
+		if (level == 22)
 		{
 			startArrowsCount = 10;
 			Required_Score = 90;
@@ -266,7 +266,7 @@ public class ControllerArcade : MonoBehaviour
 			Envirnment2.SetActive(true);
 			Target2.SetActive(true);
 		}
-		if (a == 23)
+		if (level == 23)
 		{
 			startArrowsCount = 12;
 			Required_Score = 110;
@@ -309,18 +309,18 @@ public class ControllerArcade : MonoBehaviour
 	void Update()
 	{
 		Required_Score_Text.text = Required_Score.ToString();
-		// This check runs every frame. level_suc_int makes sure completion is scheduled only once,
+		// This check runs every frame. levelSuccessCount makes sure completion is scheduled only once,
 		// while isPlaying is forced off on every frame after the target is reached.
 		if (Required_Score <= score)
 		{
 			GameController.data.isPlaying = false;
-			if (level_suc_int == 0)
+			if (levelSuccessCount == 0)
 			{
 				print("success");
 				// The 3 second delay lets the last hit's pop-ups and sounds play out before the
 				// level-complete screen appears.
 				Invoke("Level_Complete_Call", 3.0f);
-				level_suc_int = 1;
+				levelSuccessCount = 1;
 			}
 		}
 	}
@@ -329,56 +329,56 @@ public class ControllerArcade : MonoBehaviour
 		GameController.data.Level_Complete();
 		// The unlock value equals the current level number for levels 1 to 25. Any other level
 		// leaves "Unlock" unchanged.
-		a = PlayerPrefs.GetInt("Levels");
-		if (a == 1)
+		level = PlayerPrefs.GetInt("Levels");
+		if (level == 1)
 			PlayerPrefs.SetInt("Unlock", 1);
-		if (a == 2)
+		if (level == 2)
 			PlayerPrefs.SetInt("Unlock", 2);
-		if (a == 3)
+		if (level == 3)
 			PlayerPrefs.SetInt("Unlock", 3);
-		if (a == 4)
+		if (level == 4)
 			PlayerPrefs.SetInt("Unlock", 4);
-		if (a == 5)
+		if (level == 5)
 			PlayerPrefs.SetInt("Unlock", 5);
-		if (a == 6)
+		if (level == 6)
 			PlayerPrefs.SetInt("Unlock", 6);
-		if (a == 7)
+		if (level == 7)
 			PlayerPrefs.SetInt("Unlock", 7);
-		if (a == 8)
+		if (level == 8)
 			PlayerPrefs.SetInt("Unlock", 8);
-		if (a == 9)
+		if (level == 9)
 			PlayerPrefs.SetInt("Unlock", 9);
-		if (a == 10)
+		if (level == 10)
 			PlayerPrefs.SetInt("Unlock", 10);
-		if (a == 11)
+		if (level == 11)
 			PlayerPrefs.SetInt("Unlock", 11);
-		if (a == 12)
+		if (level == 12)
 			PlayerPrefs.SetInt("Unlock", 12);
-		if (a == 13)
+		if (level == 13)
 			PlayerPrefs.SetInt("Unlock", 13);
-		if (a == 14)
+		if (level == 14)
 			PlayerPrefs.SetInt("Unlock", 14);
-		if (a == 15)
+		if (level == 15)
 			PlayerPrefs.SetInt("Unlock", 15);
-		if (a == 16)
+		if (level == 16)
 			PlayerPrefs.SetInt("Unlock", 16);
-		if (a == 17)
+		if (level == 17)
 			PlayerPrefs.SetInt("Unlock", 17);
-		if (a == 18)
+		if (level == 18)
 			PlayerPrefs.SetInt("Unlock", 18);
-		if (a == 19)
+		if (level == 19)
 			PlayerPrefs.SetInt("Unlock", 19);
-		if (a == 20)
+		if (level == 20)
 			PlayerPrefs.SetInt("Unlock", 20);
-		if (a == 21)
+		if (level == 21)
 			PlayerPrefs.SetInt("Unlock", 21);
-		if (a == 22)
+		if (level == 22)
 			PlayerPrefs.SetInt("Unlock", 22);
-		if (a == 23)
+		if (level == 23)
 			PlayerPrefs.SetInt("Unlock", 23);
-		if (a == 24)
+		if (level == 24)
 			PlayerPrefs.SetInt("Unlock", 24);
-		if (a == 25)
+		if (level == 25)
 			PlayerPrefs.SetInt("Unlock", 25);
 	}
 	public void ToggleNoShowAgain()
@@ -544,7 +544,7 @@ public class ControllerArcade : MonoBehaviour
 		}
 
 		AddScore(comboScore);
-		UpdateHItPointUI();
+		UpdateHitPointUI();
 
 		// The arrow just shot is charged after any refund. This means a refund and the shot land
 		// in one count update.
@@ -682,7 +682,7 @@ public class ControllerArcade : MonoBehaviour
 
 
 
-	void UpdateHItPointUI()
+	void UpdateHitPointUI()
 	{
 		hitPointUI.SetActive(true);
 		GameObject hitPoint = shooter.currentArrow.transform.GetChild(0).transform.GetChild(0).gameObject;
@@ -879,8 +879,9 @@ public class ControllerArcade : MonoBehaviour
 	}
 	public void NEXT()
 	{
-		// The static N is set before scene 0 loads, so it carries a value across the scene change.
-		N = 1;
+		// The static OpenLevelPanel is set before scene 0 loads, so it carries a value across the scene
+		// change.
+		OpenLevelPanel = 1;
 		Application.LoadLevel(0);
 	}
 

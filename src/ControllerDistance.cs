@@ -236,12 +236,12 @@ public class ControllerDistance : MonoBehaviour
         pop_t_targetScore.GetComponent<Transformer>().RotateAdd(new Vector3(0, 0, 180), 0.55f, 0);
         // Distance gain is 0.3 metres per score point. A 10 adds 3.0 m and a 5 adds 1.5 m.
         ArrowCompleted(targetScore*0.3f);
-        my_dis_call();
+        SpeakDistance();
         GameController.data.isPlaying = false;
         Invoke("waittoplay", 1f);
 
     }
-    void my_dis_call()
+    void SpeakDistance()
     {
         // distance is formatted with no unit spacing, so a value of 12.5 is spoken as
         // "12.5meters".

@@ -21,7 +21,7 @@ public class GameController : MonoBehaviour {
         Complete,
         StartUp
     }
-    private int  counter_c = 0;
+    private int  levelCompleteCount = 0;
     public bool True;
     public Text Player_Name;
     public Text Good_Job_Text;
@@ -76,9 +76,9 @@ public class GameController : MonoBehaviour {
 
     public void Level_Complete()
     {
-        // counter_c makes the 100-coin award and success panel happen once per scene load, even if
-        // called repeatedly.
-        if (counter_c == 0)
+        // levelCompleteCount makes the 100-coin award and success panel happen once per scene load,
+        // even if called repeatedly.
+        if (levelCompleteCount == 0)
         {
             Panel_Success.SetActive(true);
             Good_Job_Text.text = "Good Job " + PlayerPrefs.GetString("PlayerName");
@@ -88,7 +88,7 @@ public class GameController : MonoBehaviour {
             IO.data.Save();
             // Missing TotalCoins reads as 0, so the first win stores 100.
             PlayerPrefs.SetInt("TotalCoins", PlayerPrefs.GetInt("TotalCoins") + 100);
-            counter_c = 1;
+            levelCompleteCount = 1;
             ConsoliAds.Instance.initialize(True);
             ConsoliAds.Instance.ShowInterstitial(1);
         }

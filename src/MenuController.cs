@@ -46,9 +46,9 @@ public class MenuController : MonoBehaviour {
 
     void Start()
     {
-		// When ControllerArcade.N is 1 the menu opens straight on level selection instead of the
-		// main panel.
-		if (ControllerArcade.N == 1) 
+		// When ControllerArcade.OpenLevelPanel is 1 the menu opens straight on level selection instead
+		// of the main panel.
+		if (ControllerArcade.OpenLevelPanel == 1) 
 		{
 			level_Penal.SetActive (true);
 			mainmanu.SetActive (false);

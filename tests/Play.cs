@@ -33,7 +33,7 @@ public abstract class Play : IDisposable
 
     static void Start()
     {
-        ControllerArcade.N = 0;
+        ControllerArcade.OpenLevelPanel = 0;
         Commands.Start();
     }
 
