@@ -7,7 +7,7 @@ using Xunit;
 public class MatchTests : Play
 {
     [Fact]
-    public void G1_StartPanelSpeaksThenPlayStartsAndCanBeSkipped()
+    public void StartPanelSpeaksThenPlayStartsAndCanBeSkipped()
     {
         PlayerPrefs.SetString("PlayerName", "Robin");
         Run("click MenuController.Select_Level 1", "wait 3.2");
@@ -28,7 +28,7 @@ public class MatchTests : Play
     }
 
     [Fact]
-    public void G2_PauseHoldsTimeAndIsIgnoredBeforePlayAndAfterResults()
+    public void PauseHoldsTimeAndIsIgnoredBeforePlayAndAfterResults()
     {
         Run("click MenuController.Select_Level 1", "key escape");
         Assert.False(Shown("PanelPause"));
@@ -54,7 +54,7 @@ public class MatchTests : Play
     }
 
     [Fact]
-    public void G3_RestartReloadsAndTheMenuButtonsLeave()
+    public void RestartReloadsAndTheMenuButtonsLeave()
     {
         PlayLevel(1);
         GameController first = GameController.data;
@@ -78,7 +78,7 @@ public class MatchTests : Play
     }
 
     [Fact]
-    public void G4_ViewSwitchesBetweenFirstAndThirdPerson()
+    public void ViewSwitchesBetweenFirstAndThirdPerson()
     {
         PlayLevel(1);
         Run("click GameController.SwitchViewMode");
@@ -94,7 +94,7 @@ public class MatchTests : Play
     }
 
     [Fact]
-    public void G5_RateDebugAndClearDataPanels()
+    public void RateDebugAndClearDataPanels()
     {
         Run("click MenuController.Select_Level 1");
         Assert.True(Shown("RatePanel"));
@@ -119,7 +119,7 @@ public class MatchTests : Play
     }
 
     [Fact]
-    public void G6_DragAimsReleaseShootsAndMovingTargetsMove()
+    public void DragAimsReleaseShootsAndMovingTargetsMove()
     {
         PlayLevel(23);
         Shoot(Ten, Eight, Miss);
@@ -137,7 +137,7 @@ public class MatchTests : Play
     }
 
     [Fact]
-    public void G7_CombosOpenAndCloseTheBonusesAndDebugSwitchesToggleThem()
+    public void CombosOpenAndCloseTheBonusesAndDebugSwitchesToggleThem()
     {
         PlayLevel(23);
         Shooter shooter = Find<Shooter>("shooter");
@@ -165,7 +165,7 @@ public class MatchTests : Play
     }
 
     [Fact]
-    public void G8_SoundsPlayAtTheSavedVolumeAndTheHudRuns()
+    public void SoundsPlayAtTheSavedVolumeAndTheHudRuns()
     {
         Restart(GameData(sound: 0.5f));
         PlayLevel(23);

@@ -6,7 +6,7 @@ using Xunit;
 public class MenuTests : Play
 {
     [Fact]
-    public void M1_ProfileKeepsNameAndFlagForTheNextStart()
+    public void ProfileKeepsNameAndFlagForTheNextStart()
     {
         Run("click Main_Menu.Profile");
         Assert.True(Shown("Profile_penal"));
@@ -23,7 +23,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M2_MenuShowsCoinsAndBests()
+    public void MenuShowsCoinsAndBests()
     {
         PlayerPrefs.SetInt("TotalCoins", 250);
         PlayerPrefs.SetFloat("BestDistance", 12.5f);
@@ -35,7 +35,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M3_QuitPanelAndEscapeQuitAndSave()
+    public void QuitPanelAndEscapeQuitAndSave()
     {
         Run("click Main_Menu.Quit");
         Assert.True(Shown("Quit_Penal"));
@@ -53,7 +53,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M4_LinksOpenTheirAddresses()
+    public void LinksOpenTheirAddresses()
     {
         Run("click Main_Menu.Rate", "click Main_Menu.MORE", "click MenuController.RateGame",
             "click MenuController.OpenUrl https://example.com/page");
@@ -64,7 +64,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M5_SensitivityIsKeptShownInMatchesAndScalesTheAim()
+    public void SensitivityIsKeptShownInMatchesAndScalesTheAim()
     {
         Run("click MenuController.switchSettings");
         Assert.True(Shown("panelSettings"));
@@ -86,7 +86,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M6_StoryModeShowsLevelsAndLoadsTheChosenOne()
+    public void StoryModeShowsLevelsAndLoadsTheChosenOne()
     {
         Run("click MenuController.Story_Mode_Btn", "wait 0.9");
         Assert.True(Shown("Loading_Screen"));
@@ -108,7 +108,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M7_OtherModesLoadAfterTheirLoadingScreens()
+    public void OtherModesLoadAfterTheirLoadingScreens()
     {
         Run("click MenuController.Distance_Mode_Btn", "wait 2.9");
         Assert.True(Shown("Loading_Screen"));
@@ -127,7 +127,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M8_DailyRewardAddsToCoinsOnceADay()
+    public void DailyRewardAddsToCoinsOnceADay()
     {
         PlayerPrefs.SetInt("TotalCoins", 50);
         Run("click DailyRewards.ClaimPrize");
@@ -140,7 +140,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void M9_ShopSellsAtThePriceAndWarnsBelowIt()
+    public void ShopSellsAtThePriceAndWarnsBelowIt()
     {
         Run("click Arrow_Purchase.Shop");
         Assert.True(Shown("Shop_Penal"));

@@ -7,7 +7,7 @@ using Xunit;
 public class ModeTests : Play
 {
     [Fact]
-    public void A1_StoryLevelScoresKeepsTheBestAndCompletesOnce()
+    public void StoryLevelScoresKeepsTheBestAndCompletesOnce()
     {
         Restart(GameData(arcade: 5));
         PlayLevel(1);
@@ -84,7 +84,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void V1_PlayersTakeTurnsAndTheHigherScoreWins()
+    public void PlayersTakeTurnsAndTheHigherScoreWins()
     {
         PlayerPrefs.SetString("PlayerName", "Robin");
         Play1V1();
@@ -137,7 +137,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void D1_HitsTakeTheShooterBackAndMissesCostLives()
+    public void HitsTakeTheShooterBackAndMissesCostLives()
     {
         Restart(GameData(distance: 11f));
         PlayDistance();
@@ -168,7 +168,7 @@ public class ModeTests : Play
     }
 
     [Fact]
-    public void T1_TimeBarDrainsHitsRefillItAndTheBestIsKept()
+    public void TimeBarDrainsHitsRefillItAndTheBestIsKept()
     {
         Restart(GameData(arcade: 500));
         PlayTime();
