@@ -394,7 +394,7 @@ public class ControllerArcade : MonoBehaviour
 		comboHits++;
 		// The score pop-ups are placed at the grandchild of the current arrow, so the arrow prefab
 		// must keep that child hierarchy.
-		Transform target = shooter.currentArrow.transform.GetChild(0).transform.GetChild(0);
+		Transform hitPoint = shooter.currentArrow.transform.GetChild(0).transform.GetChild(0);
 
 		// While the aim bonus is inactive, hits count toward it. While it is active, each hit uses
 		// up one of its bonusAimLife throws instead.
@@ -507,7 +507,7 @@ public class ControllerArcade : MonoBehaviour
 		// A "+" prefix is shown only from the second consecutive hit onward.
 		pop_t_targetScore.text = comboHits > 1 ? "+" + targetScore.ToString("F0") : targetScore.ToString("F0");
 		pop_t_targetScore.GetComponent<RectTransform>().anchoredPosition =
-			GameController.data.WorldToCanvasPosition(target.position + new Vector3(0f, 1.5f, 0f));
+			GameController.data.WorldToCanvasPosition(hitPoint.position + new Vector3(0f, 1.5f, 0f));
 		pop_t_targetScore.GetComponent<Transformer>().ScalePunch(Vector3.one, 0.5f, 1, 0.25f);
 		// The pop-up starts at -180 degrees and is rotated by +180, so it spins upright as it
 		// appears.
@@ -517,7 +517,7 @@ public class ControllerArcade : MonoBehaviour
 		if (comboHits > 1)
 		{
 			pop_t_comboScore.GetComponent<RectTransform>().anchoredPosition =
-			GameController.data.WorldToCanvasPosition(target.position - new Vector3(0f, 2f, 0f));
+			GameController.data.WorldToCanvasPosition(hitPoint.position - new Vector3(0f, 2f, 0f));
 			pop_t_comboScore.GetComponent<Transformer>().MoveTo(
 				GameController.data.WorldToCanvasPosition(scoreTxt.transform.position), 1f, 0.5f
 				);
@@ -535,7 +535,7 @@ public class ControllerArcade : MonoBehaviour
 
 			pop_t_arrow.text = "+" + arrowRefund;
 			pop_t_arrow.GetComponent<RectTransform>().anchoredPosition =
-				GameController.data.WorldToCanvasPosition(target.position - new Vector3(-0.5f, 0f, 0f));
+				GameController.data.WorldToCanvasPosition(hitPoint.position - new Vector3(-0.5f, 0f, 0f));
 			pop_t_arrow.GetComponent<Transformer>().MoveTo(
 				GameController.data.WorldToCanvasPosition(arrowsCountTxt.transform.position), 1.5f, 0.5f
 				);
@@ -564,13 +564,13 @@ public class ControllerArcade : MonoBehaviour
 	{
 		UpdateArrowsCount(-1);
 
-		Transform target = shooter.currentArrow.transform.GetChild(0).transform.GetChild(0);
+		Transform hitPoint = shooter.currentArrow.transform.GetChild(0).transform.GetChild(0);
 		// A miss breaks every combo counter and the combo score, so lamps and bonuses start
 		// counting again from zero.
 		comboHits = comboYellowHits = comboHits_bonusTarget = comboHits_bonusAim = comboScore = 0;
 		pop_t_arrow.text = "-1";
 		pop_t_arrow.GetComponent<RectTransform>().anchoredPosition =
-			GameController.data.WorldToCanvasPosition(target.position + new Vector3(0f, 0.5f, 0f));
+			GameController.data.WorldToCanvasPosition(hitPoint.position + new Vector3(0f, 0.5f, 0f));
 
 		// A miss still uses up one throw of any active bonus, the same as a hit does.
 		if (bonusAimActive)
@@ -686,22 +686,21 @@ public class ControllerArcade : MonoBehaviour
 	{
 		hitPointUI.SetActive(true);
 		GameObject hitPoint = shooter.currentArrow.transform.GetChild(0).transform.GetChild(0).gameObject;
-		GameObject target = hitPoint.transform.GetChild(0).gameObject;
+		GameObject arrowTip = hitPoint.transform.GetChild(0).gameObject;
 
-		// The hit point is briefly re-parented to the target so its local position is measured in
+		// The arrow tip is briefly re-parented to the target so its local position is measured in
 		// target space. It is moved back below on this same call.
-		target.transform.parent = this.target.transform;
+		arrowTip.transform.parent = target.transform;
 
 		// Target-local z maps to UI x and target-local x maps to UI y, scaled by 50. For example,
 		// local z 0.2 and x -0.1 give a UI position of (10, -5).
-		float newX = target.transform.localPosition.z * 50f;
-		float newY = target.transform.localPosition.x * 50f;
+		float newX = arrowTip.transform.localPosition.z * 50f;
+		float newY = arrowTip.transform.localPosition.x * 50f;
 
 
 		hitPointUI.GetComponent<RectTransform>().anchoredPosition = new Vector2(newX, newY);
-		// Restoring the parent keeps the hit point attached to the arrow after it has been
-		// measured.
-		target.transform.parent = hitPoint.transform;
+		// Restoring the parent keeps the tip attached to the arrow after it has been measured.
+		arrowTip.transform.parent = hitPoint.transform;
 		hitPointUI.GetComponent<Transformer>().ScalePunch(new Vector3(2f,2f), 0.5f, 1, 0f);
 
 	}

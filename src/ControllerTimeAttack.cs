@@ -486,9 +486,9 @@ public class ControllerTimeAttack : MonoBehaviour
     void HitSectorSprite(Image sprite)
     {
         sprite.GetComponent<Transformer>().ScalePunch(new Vector3(1.2f, 1.2f), 0.3f, 1, 0);
-        Color alpha = sprite.color;
-        alpha.a = 1;
-        sprite.color = alpha;
+        Color color = sprite.color;
+        color.a = 1;
+        sprite.color = color;
     }
 
     public void AddScore(int score_value)
