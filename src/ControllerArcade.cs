@@ -309,8 +309,8 @@ public class ControllerArcade : MonoBehaviour
 	void Update()
 	{
 		Required_Score_Text.text = Required_Score.ToString();
-		// This check runs every frame. levelSuccessCount makes sure completion is scheduled only once,
-		// while isPlaying is forced off on every frame after the target is reached.
+		// This check runs every frame. levelSuccessCount makes sure completion is scheduled only
+		// once, while isPlaying is forced off on every frame after the target is reached.
 		if (Required_Score <= score)
 		{
 			GameController.data.isPlaying = false;
@@ -878,8 +878,8 @@ public class ControllerArcade : MonoBehaviour
 	}
 	public void NEXT()
 	{
-		// The static OpenLevelPanel is set before scene 0 loads, so it carries a value across the scene
-		// change.
+		// The static OpenLevelPanel is set before scene 0 loads, so it carries a value across the
+		// scene change.
 		OpenLevelPanel = 1;
 		Application.LoadLevel(0);
 	}

@@ -46,8 +46,8 @@ public class MenuController : MonoBehaviour {
 
     void Start()
     {
-		// When ControllerArcade.OpenLevelPanel is 1 the menu opens straight on level selection instead
-		// of the main panel.
+		// When ControllerArcade.OpenLevelPanel is 1 the menu opens straight on level selection
+		// instead of the main panel.
 		if (ControllerArcade.OpenLevelPanel == 1) 
 		{
 			level_Penal.SetActive (true);
